@@ -66,6 +66,7 @@ public class MessagingTests
     public async Task SendMessageToUser_DeliversToEachDeviceOfThatUser()
     {
         await Service<IMessagingService>().SendMessageToUser(App, Guid.Parse("7a8b9c0d-1e2f-4a3b-8c4d-5e6f7a8b9c0d"), "Hi", "Body");
+        await Service<IMessagingService>().SendMessageToUser(App, Guid.NewGuid(), "Hi", "Body");
 
         Assert.Single(Received("phone"));
         Assert.Single(Received("tablet"));

@@ -58,6 +58,7 @@ public class FirebaseMessaging
 
     public Task<BatchResponse> SendMulticastAsync(MulticastMessage message)
     {
+        ArgumentOutOfRangeException.ThrowIfZero(message.Tokens.Count);
         var responses = message.Tokens.Select(x => new SendResponse { IsSuccess = Deliver(x, message.Notification, message.Data) });
         return Task.FromResult(new BatchResponse { Responses = responses.ToList() });
     }

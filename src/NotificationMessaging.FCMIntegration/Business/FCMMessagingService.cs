@@ -109,6 +109,8 @@ namespace GALREVAN.NotificationMessaging.FCMIntegration.Business
         {
             var userDevices = await _userDeviceService.ListByOwnerAsync(applicationId, userId);
             var deviceToken = userDevices.Select(x => x.MessagingToken);
+            if (!deviceToken.Any())
+                return;
 
             await SendMessageToDevice(applicationId, deviceToken, title, content);
         }
