@@ -108,11 +108,11 @@ namespace GALREVAN.NotificationMessaging.FCMIntegration.Business
         public async Task SendMessageToUser(Guid applicationId, Guid userId, string title, string content)
         {
             var userDevices = await _userDeviceService.ListByOwnerAsync(applicationId, userId);
-            var deviceToken = userDevices.Select(x => x.MessagingToken);
-            if (!deviceToken.Any())
+            var deviceTokens = userDevices.Select(x => x.MessagingToken);
+            if (!deviceTokens.Any())
                 return;
 
-            await SendMessageToDevice(applicationId, deviceToken, title, content);
+            await SendMessageToDevice(applicationId, deviceTokens, title, content);
         }
 
         private FirebaseMessaging CreateMessaging()
